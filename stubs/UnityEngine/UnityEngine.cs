@@ -37,7 +37,7 @@ namespace UnityEngine {
 	}
 
 	public struct Quaternion {
-		public static Quaternion identity => new Quaternion ();
+		public static Quaternion identity;
 	}
 
 	public struct Color {
@@ -63,8 +63,8 @@ namespace UnityEngine {
 	}
 
 	public static class Input {
-		public static Dictionary<string, float> axes = new Dictionary<string, float> ();
-		public static HashSet<string> held = new HashSet<string> (), last = new HashSet<string> ();
+		public static Dictionary<string, float> axes = new ();
+		public static HashSet<string> held = new (), last = new ();
 		public static float GetAxis (string name) => axes.GetValueOrDefault (name);
 		public static bool GetButton (string name) => held.Contains (name);
 		public static bool GetButtonDown (string name) => held.Contains (name) && !last.Contains (name);
@@ -73,7 +73,7 @@ namespace UnityEngine {
 	}
 
 	public static class Resources {
-		public static Dictionary<string, Object> assets = new Dictionary<string, Object> ();
+		public static Dictionary<string, Object> assets = new ();
 		public static Object Load (string path) => assets [path];
 	}
 
@@ -94,10 +94,10 @@ namespace UnityEngine {
 	}
 
 	public class GameObject : Object {
-		public static List<GameObject> scene = new List<GameObject> ();
+		public static List<GameObject> scene = new ();
 		public string tag = "Untagged";
 		public Transform transform;
-		internal List<Component> components = new List<Component> ();
+		internal List<Component> components = new ();
 
 		public GameObject (string name, params Type [] components) {
 			this.name = name;
@@ -197,7 +197,7 @@ namespace UnityEngine {
 	// The frame loop that Unity runs: Start, FixedUpdate with a physics step for each 0.02 s of scaled time, clicks, Update, coroutines.
 	public static class PlayerLoop {
 		public const float fixedDeltaTime = 0.02f;
-		internal static List<(MonoBehaviour owner, IEnumerator routine)> coroutines = new List<(MonoBehaviour, IEnumerator)> ();
+		internal static List<(MonoBehaviour owner, IEnumerator routine)> coroutines = new ();
 		static float fixedTime;
 
 		public static void Reset () {
