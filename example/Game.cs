@@ -60,15 +60,18 @@ public static class Game {
 		}
 	}
 
+	// The points of the predicted path that are drawn.
+	public static GameObject [] ShownPath () => GameObject.FindGameObjectsWithTag ("PredictionPoint").Where (p => p.GetComponent<LineRenderer> ().widthMultiplier > 0).ToArray ();
+
 	public static string State () {
 		var player = GameObject.Find ("Player");
 		var rigid = player.GetComponent<Rigidbody2D> ();
 		var fire = GameObject.Find ("Rocket Fire").GetComponent<ParticleSystem> ();
 		var map = GameObject.Find ("Map View");
-		var shown = GameObject.FindGameObjectsWithTag ("PredictionPoint").Where (p => p.GetComponent<LineRenderer> ().widthMultiplier > 0);
+		var shown = ShownPath ();
 		return $"player {player.transform.position} velocity {rigid.velocity} rotation {player.transform.eulerAngles.z:F2} drag {rigid.drag:F2}"
 			+ $" | fire {fire.emissionRate:F0} size {fire.startSize:F2} | timeScale {Time.timeScale} | camera {Camera.main.transform.position}"
 			+ $" | map {map.transform.position} depth {map.GetComponent<Camera> ().depth}"
-			+ $" | path {shown.Count ()} shown, last {shown.LastOrDefault ()?.transform.position.ToString () ?? "none"}";
+			+ $" | path {shown.Length} shown, last {shown.LastOrDefault ()?.transform.position.ToString () ?? "none"}";
 	}
 }

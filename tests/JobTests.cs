@@ -13,7 +13,6 @@ public class JobTests {
 	Vector3 camera => Camera.main.transform.position;
 	GameObject [] planets => GameObject.FindGameObjectsWithTag ("Planet");
 	GameObject [] stars => GameObject.scene.Where (g => g.GetComponent<StarParticle> () != null).ToArray ();
-	GameObject [] shownPoints => GameObject.FindGameObjectsWithTag ("PredictionPoint").Where (p => p.GetComponent<LineRenderer> ().widthMultiplier > 0).ToArray ();
 
 	public JobTests () {
 		Game.Load ();
@@ -22,9 +21,10 @@ public class JobTests {
 
 	// Puts the first planets at these offsets from the rocket and the rest far away, and stops the rocket.
 	void Place (params (float x, float y) [] offsets) {
-		for (int index = 0; index < planets.Length; index++) {
+		var all = planets;
+		for (int index = 0; index < all.Length; index++) {
 			var offset = index < offsets.Length ? offsets [index] : (9000 + index * 300, 9000);
-			planets [index].transform.position = player.transform.position + new Vector3 (offset.x, offset.y);
+			all [index].transform.position = player.transform.position + new Vector3 (offset.x, offset.y);
 		}
 		rigid.velocity = Vector2.zero;
 	}
@@ -140,7 +140,7 @@ public class JobTests {
 		Place ((100, 100));
 		rigid.velocity = new Vector2 (0, 50);
 		Game.Play ("1");
-		var points = shownPoints;
+		var points = Game.ShownPath ();
 		Assert.Equal (500, points.Length);
 		Assert.True (points [^1].transform.position.x > player.transform.position.x);
 		Assert.True (points [^1].GetComponent<LineRenderer> ().startColor.a < points [1].GetComponent<LineRenderer> ().startColor.a);
@@ -151,8 +151,8 @@ public class JobTests {
 		Place ((0, 100));
 		rigid.velocity = new Vector2 (0, 10);
 		Game.Play ("1");
-		Assert.InRange (shownPoints.Length, 2, 99);
-		Assert.All (shownPoints, p => Assert.True (p.transform.position.y < planets [0].transform.position.y));
+		Assert.InRange (Game.ShownPath ().Length, 2, 99);
+		Assert.All (Game.ShownPath (), p => Assert.True (p.transform.position.y < planets [0].transform.position.y));
 	}
 
 	[Fact]
