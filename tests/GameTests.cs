@@ -5,8 +5,8 @@ using Xunit;
 
 [assembly: CollectionBehavior (DisableTestParallelization = true)]
 
-// One test for each job of ../shared/jobs.md, then the rules they rest on: each loads the start's scene and plays input lines through it.
-public class JobTests {
+// One test for each part of the game, then the rules they rest on: each loads the start's scene and plays input lines through it.
+public class GameTests {
 
 	GameObject player => GameObject.Find ("Player");
 	Rigidbody2D rigid => player.GetComponent<Rigidbody2D> ();
@@ -14,7 +14,7 @@ public class JobTests {
 	GameObject [] planets => GameObject.FindGameObjectsWithTag ("Planet");
 	GameObject [] stars => GameObject.scene.Where (g => g.GetComponent<StarParticle> () != null).ToArray ();
 
-	public JobTests () {
+	public GameTests () {
 		Game.Load ();
 		Game.Play ("1");
 	}
